@@ -1,0 +1,11 @@
+namespace RalriZo
+{
+    class GABItemTEMP
+    {
+        public GABItemTEMP()
+        {
+            
+        }
+
+    }
+}

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace RalriZo
+{
+    public partial class App : Application
+    {
+    }
+}

@@ -142,7 +142,7 @@ namespace RalriZo
                                                     item.Description = xSubItem.Value;
                                                     break;
                                                 case "pubdate":
-                                                    item.BroadcastDate = Convert.ToDateTime(xSubItem.Value);
+                                                    DateTime.TryParse(xSubItem.Value, out item.BroadcastDate);
                                                     break;
                                             }
 
@@ -282,8 +282,8 @@ namespace RalriZo
                      + "Contact: contact@maker.example" + Environment.NewLine
                      + "Content: content.example" + Environment.NewLine + "Copyright 2013 - 2018 Sample Author"
                     + Environment.NewLine + "Version: " + assemblyName.Version.Major.ToString() + "." +
-                        assemblyName.Version.MajorRevision.ToString() + "." + assemblyName.Version.Minor + "." +
-                        assemblyName.Version.MinorRevision.ToString(), sName, MessageBoxButton.OK, MessageBoxImage.Asterisk); 
+                        assemblyName.Version.Minor.ToString() + "." + assemblyName.Version.Build + "." +
+                        assemblyName.Version.Revision.ToString(), sName, MessageBoxButton.OK, MessageBoxImage.Asterisk); 
             }
             catch (System.Exception ex)
             {

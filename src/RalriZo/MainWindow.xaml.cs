@@ -24,11 +24,11 @@ namespace RalriZo
         public MainWindow()
         {
             this.InitializeComponent();
-            this.Loaded += new RoutedEventHandler(this.MainPage_Loaded);
+            this.Loaded += new RoutedEventHandler(this.MainWindow_Loaded);
         }
 
         #region Load Podcasts
-        private void MainPage_Loaded(object sender, RoutedEventArgs e)
+        private void MainWindow_Loaded(object sender, RoutedEventArgs e)
         {
             try
             {
@@ -219,7 +219,7 @@ namespace RalriZo
                 bi3.BeginInit();
                 bi3.UriSource = new Uri("Images/pause.png", UriKind.Relative);
                 bi3.EndInit();
-                ImagePlayPuse.Source = bi3;
+                ImagePlayPause.Source = bi3;
                 bi3 = null;
             }
             catch (Exception ex)
@@ -247,7 +247,7 @@ namespace RalriZo
                     bi3.BeginInit();
                     bi3.UriSource = new Uri("Images/play.png", UriKind.Relative);
                     bi3.EndInit();
-                    ImagePlayPuse.Source = bi3;
+                    ImagePlayPause.Source = bi3;
                     bi3 = null;
                 }
                 else
@@ -259,7 +259,7 @@ namespace RalriZo
                     bi3.BeginInit();
                     bi3.UriSource = new Uri("Images/pause.png", UriKind.Relative);
                     bi3.EndInit();
-                    ImagePlayPuse.Source = bi3;
+                    ImagePlayPause.Source = bi3;
                     bi3 = null;
                 }
             }

@@ -133,7 +133,7 @@ namespace RalriZo
                                             switch (xSubItem.Name.ToString().ToLower())
                                             {
                                                 case "title":
-                                                    item.Title = xSubItem.Value.ToString().Trim();
+                                                    item.Title = xSubItem.Value.Trim();
                                                     break;
                                                 case "guid":
                                                     item.URL = xSubItem.Value;
